@@ -798,7 +798,7 @@ namespace beeFix
                             process.CloseMainWindow();
                             Log.Information("    {ProcessName}", process.ProcessName);
                             this.LogDaten.LogDatenHinzufuegen(spCraneBee.prozessSchliesen + ": " + process.ProcessName);
-                            Task.Delay(1000);
+                            Task.Delay(1000).Wait();
                         });
             }
             else
