@@ -2,6 +2,7 @@
 // collection, the options, the language switch and the status that the window uses.
 namespace CM.GeneralClasses
 {
+    using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
@@ -46,7 +47,7 @@ namespace CM.GeneralClasses
         /// </summary>
         public void LogDatenHinzufuegen(string text)
         {
-            this.LogDatenHinzufuegenOhneZeilenUmbruch(text + "\n");
+            this.LogDatenHinzufuegenOhneZeilenUmbruch(text + Environment.NewLine);
         }
 
         /// <summary>
