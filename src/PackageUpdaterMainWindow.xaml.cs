@@ -141,8 +141,8 @@ namespace beeFix
             {
                 this._keepDwgs = value;
                 // Writes straight into the JSON config. This requires CraneBeeConfig and its
-                // "cmOptionen" object to exist, which is why StartApp builds a minimal config
-                // before it sets this property.
+                // "cmOptionen" object to exist, which is why StartApp builds a minimal config, or
+                // adds an empty "cmOptionen", before it sets this property.
                 this.CraneBeeConfig["cmOptionen"]["Dateitypausschluss"] = this._keepDwgs ? "dwg" : string.Empty;
                 this.NotifyPropertyChanged("keepDwgs");
             }
@@ -309,6 +309,11 @@ namespace beeFix
             }
             else
             {
+                if (this.CraneBeeConfig["cmOptionen"] == null)
+                {
+                    this.CraneBeeConfig["cmOptionen"] = new JObject();
+                }
+
                 // Case-insensitive: only "dwg" turns the checkbox on. A missing key or any other
                 // value gives false.
                 this.keepDwgs = this.CraneBeeConfig?["cmOptionen"]?["Dateitypausschluss"]?.ToString().ToLower() == "dwg";
@@ -340,7 +345,8 @@ namespace beeFix
                     spCraneBee.adminProblemLoadingLicence ?? "",
                     MessageBoxButton.OK,
                     MessageBoxImage.Error);
-                Application.Current.Shutdown();
+                // ReadLicence runs on a thread-pool task; Shutdown must run on the UI thread.
+                Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown());
                 return;
             }
 
@@ -510,10 +516,9 @@ namespace beeFix
             // falls through to string.CompareOrdinal.
             beeFixModulsInLicence.Sort((x, y) => Array.IndexOf(new[] { "basic", "design" }, x.ModulId.ToLower()) >= 0 ? x.ModulId.ToLower() == "basic" && y.ModulId.ToLower() == "design" ? -1 : y.ModulId.ToLower() == "basic" && x.ModulId.ToLower() == "design" ? 1 : -1 : Array.IndexOf(new[] { "basic", "design" }, y.ModulId.ToLower()) >= 0 ? 1 : string.CompareOrdinal(x.ModulName, y.ModulName));
             // Index 2 places the three library entries (obb, rhl, rhlam) directly after basic and
-            // design. This relies on the list already holding at least two modules; with fewer,
-            // InsertRange throws ArgumentOutOfRangeException.
+            // design; a licence with fewer modules gets them at its end.
             beeFixModulsInLicence.InsertRange(
-                2,
+                Math.Min(2, beeFixModulsInLicence.Count),
                 new[]
                     {
                         new LicenceModule
@@ -807,7 +812,9 @@ namespace beeFix
                 this.LogDaten.LogDatenHinzufuegen(spCraneBee.prozessStoerend);
             }
 
+            foundProcesses.ForEach(process => process.Dispose());
             foundProcesses = GetActiveProcessInterferringWithUpdate(CM6_Helper.ProgramsToBeStoppedBeforeUpdate);
+            foundProcesses.ForEach(process => process.Dispose());
 
             // true when blocking processes are still running after the optional close attempt.
             return foundProcesses.Count > 0;
