@@ -708,9 +708,9 @@ namespace beeFix
         private List<string> GetPackageFilenamesOfPakcagesToUpdate()
         {
             // Only selected packages are returned, in tree order. Module-level state is not read.
-            return this.ModulesInLicence.SelectMany(module => module.Scope, (module, package) => new { module, package })
-                .Where(e => e.package.IsSelected)
-                .Select(e => e.package.Name).ToList();
+            return this.ModulesInLicence.SelectMany(module => module.Scope)
+                .Where(package => package.IsSelected)
+                .Select(package => package.Name).ToList();
         }
 
         private void reset_onClick(object sender, RoutedEventArgs e)
