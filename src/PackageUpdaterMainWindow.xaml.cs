@@ -790,7 +790,7 @@ namespace beeFix
 
             // Es gibt aktive Prozesse.  ABfrage, ob deie Prozesse runtergefahren werden sollen
             if (MessageBox.Show(
-                    spCraneBee.prozessNeustart + ":" + Environment.NewLine + string.Join(Environment.NewLine, foundProcesses.Select(process => " - " + process.ProcessName).ToList()) + Environment.NewLine + " Should I try to close those processes?",
+                    spCraneBee.prozessNeustart + ":" + Environment.NewLine + string.Join(Environment.NewLine, foundProcesses.Select(process => " - " + process.ProcessName)) + Environment.NewLine + " Should I try to close those processes?",
                     spCraneBee.ProcessesMustBeClosed,
                     MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
